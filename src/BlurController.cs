@@ -30,6 +30,7 @@ public class BlurController : MonoBehaviour
             // frame.
             yield return new WaitForSeconds(0.0001f * speed);
 
+            currentBlur += onOff ? 0.001f : -0.001f;
             if (currentBlur > max) currentBlur = max;
             else if (currentBlur < min) currentBlur = min;
 
