@@ -87,10 +87,9 @@ public class RewardManager : MonoBehaviour {
         int px = pxFactor * gloryPoints;
         int coins = coinsFactor * gloryPoints;
         int hardCoins = hardCoinsFactor * gloryPoints;
-        // Rank scales with glory points, so a finish outside the top three (0 points) gives 0
-        // rank. The negative half-factor branch only matters if gloryPoints could be 0 and still
-        // multiply; as written it always yields 0 there.
-        int rank = (gloryPoints > 0 ? rankFactor : (int) (-rankFactor * .5f)) * gloryPoints;
+        // Rank scales with glory points in the top three; a finish outside it (0 points) loses
+        // half the rank factor.
+        int rank = gloryPoints > 0 ? rankFactor * gloryPoints : (int) (-rankFactor * .5f);
 
         BoosterPackInfo bpi = null;
 
