@@ -65,10 +65,10 @@ public class BoosterPackInfo : ScriptableObject {
     /// balances and cards.
     /// </summary>
     public void OpenBoosterPack () {
-        // Int Random.Range excludes the max, so maxCoins is never rolled; equal min and max return
-        // min.
-        int coinsAmount = Random.Range (minCoins, maxCoins);
-        int hardCoinsAmount = Random.Range (minHardCoins, maxHardCoins);
+        // Int Random.Range excludes its max, hence the + 1 that lets maxCoins be rolled; equal min
+        // and max return min.
+        int coinsAmount = Random.Range (minCoins, maxCoins + 1);
+        int hardCoinsAmount = Random.Range (minHardCoins, maxHardCoins + 1);
 
         List<CardSetup> cardsResult = new List<CardSetup> ();
         // Each content entry picks one random unlocked card of its rarity and gives it that
