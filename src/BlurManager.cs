@@ -30,7 +30,8 @@ public class BlurManager : MonoBehaviour
         while (cc == null)
         {
             yield return new WaitForEndOfFrame();
-            cc = GameObject.FindGameObjectWithTag("Player").GetComponent<Car_Controller>();
+            GameObject player = GameObject.FindGameObjectWithTag("Player");
+            if (player != null) cc = player.GetComponent<Car_Controller>();
         }
         yield return new WaitForEndOfFrame();
     }
@@ -59,6 +60,9 @@ public class BlurManager : MonoBehaviour
 
     IEnumerator LerpBlur(bool onOff)
     {
+        // StopAllCoroutines also stops WaitToInstance, so a fade begun before cc is found waits
+        // for it here.
+        if (cc == null) yield return StartCoroutine(WaitToInstance());
         currentBlur = blur.Intensity;
 
         while( (currentBlur < max && onOff) || (currentBlur > min && !onOff)) 

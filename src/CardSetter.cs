@@ -60,7 +60,8 @@ public class CardSetter : MonoBehaviour {
         bar.transform.parent.gameObject.SetActive (!card.CanUpgrade () || amountOfCards != null);
         level.text = card.level.ToString ();
         if (upgradeButton != null) {
-            upgradeButton.gameObject.SetActive (card.CanUpgrade ());
+            // Past the last level the requirement is 0 and Upgrade does nothing, so the button hides.
+            upgradeButton.gameObject.SetActive (card.CanUpgrade () && card.GetRequiredAmount () > 0);
         }
         if (upgradeCost != null) {
             upgradeCost.text = card.GetRequiredPrice ().ToString ();

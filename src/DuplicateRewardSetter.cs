@@ -88,7 +88,8 @@ public class DuplicateRewardSetter : MonoBehaviour
         }
 
         // Marks this instance so only the button that started the ad claims the shared reward
-        // event.
+        // event; the neighbour's mark from an ad closed unrewarded is cleared.
+        neighbour.active = false;
         active = true;
         Adman.instance.ShowRewardedAd();
     }

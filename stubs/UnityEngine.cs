@@ -78,16 +78,19 @@ namespace UnityEngine {
             Send ("OnDisable");
         }
 
-        public void StartCoroutine (IEnumerator routine) {
+        public Coroutine StartCoroutine (IEnumerator routine) {
             coroutines.Add (routine);
             Resume (routine);
+            return new Coroutine { routine = routine };
         }
 
         public void StopAllCoroutines () {
             coroutines.Clear ();
         }
 
+        // A routine that yields a Coroutine waits until that one ends.
         internal void Resume (IEnumerator routine) {
+            if (routine.Current is Coroutine inner && coroutines.Contains (inner.routine)) return;
             try {
                 if (!routine.MoveNext ()) coroutines.Remove (routine);
             } catch (Exception e) {
@@ -95,6 +98,10 @@ namespace UnityEngine {
                 Debug.Log (GetType ().Name + " coroutine: " + e.GetType ().Name + ": " + e.Message);
             }
         }
+    }
+
+    public class Coroutine {
+        internal IEnumerator routine;
     }
 
     public class GameObject : Object {

@@ -138,16 +138,14 @@ public class RaceTests : GameTest {
         GameObject camera = Obj ();
         CameraFilterPack_Blur_Radial_Fast blur = camera.AddComponent<CameraFilterPack_Blur_Radial_Fast> ();
         camera.AddComponent<BlurManager> ();
-        player.SetActive (true);
         camera.SetActive (true);
-        car.currentSpeed = 50;
+        car.currentSpeed = 125;
         Frames (2);
 
+        // Fired before the player is spawned, the fade waits for it.
         BlurManager.OnBlur ();
-        Frames (20);
-        Assert.Equal (0f, blur.Intensity);
-        car.currentSpeed = 125;
-        BlurManager.OnBlur ();
+        Frames (2);
+        player.SetActive (true);
         Frames (20);
         Assert.Equal (0.015f, blur.Intensity);
         BlurManager.OffBlur ();
@@ -155,6 +153,9 @@ public class RaceTests : GameTest {
         Assert.Equal (0.015f, blur.Intensity);
         car.currentSpeed = 50;
         BlurManager.OffBlur ();
+        Frames (20);
+        Assert.Equal (0f, blur.Intensity);
+        BlurManager.OnBlur ();
         Frames (20);
         Assert.Equal (0f, blur.Intensity);
     }
