@@ -25,7 +25,7 @@ public class ChangeName : MonoBehaviour
         {
             item.id = item.name;
 
-            string temp = string.Empty;
+            string skinName = string.Empty;
             // The name must hold a dot. For example, BikeInfo3.2 becomes 3.2, then
             // superbikes_T3_2.
             string name = item.id.Replace("RiderInfo", string.Empty).Replace("BikeInfo", string.Empty);
@@ -33,14 +33,14 @@ public class ChangeName : MonoBehaviour
             
             if (item.itemType == ItemInfo.itemTypes.BIKE)
             {
-                temp = "superbikes_T" + nameSplited[0] + "_" + nameSplited[1];
+                skinName = "superbikes_T" + nameSplited[0] + "_" + nameSplited[1];
             }
             else if (item.itemType == ItemInfo.itemTypes.RIDER)
             {
-                temp = "Piloto_T" + nameSplited[0] + "_" + nameSplited[1];
+                skinName = "Piloto_T" + nameSplited[0] + "_" + nameSplited[1];
             }
 
-            item.skinF1 = Resources.Load<Texture>("TexSkins/" + temp);
+            item.skinF1 = Resources.Load<Texture>("TexSkins/" + skinName);
         }
 
         Debug.Log("Cosas cambiaditas IO");

@@ -4,16 +4,16 @@ public class CheckUnlock : MonoBehaviour
 {
     void CheckRidersUnlocked(int value = 5)
     {
-        bool _ = true;
-        foreach(ItemInfo a in GuiManager.items)
+        bool allRidersUnlocked = true;
+        foreach(ItemInfo item in GuiManager.items)
         {
-            if (a.itemType == ItemInfo.itemTypes.RIDER && !a.unlocked)
+            if (item.itemType == ItemInfo.itemTypes.RIDER && !item.unlocked)
             {
-                _ = false;
+                allRidersUnlocked = false;
                 break;
             }
         }
-        if(_)
+        if(allRidersUnlocked)
         {
         }
     }
@@ -23,18 +23,18 @@ public class CheckUnlock : MonoBehaviour
     /// </summary>
     void CheckBikesUnlocked(int value = 0)
     {
-        bool _bike = true;
+        bool allBikesUnlocked = true;
 
-        foreach (ItemInfo a in GuiManager.items)
+        foreach (ItemInfo item in GuiManager.items)
         {
-            if (a.itemType == ItemInfo.itemTypes.BIKE && !a.unlocked)
+            if (item.itemType == ItemInfo.itemTypes.BIKE && !item.unlocked)
             {
-                _bike = false;
+                allBikesUnlocked = false;
                 break;
             }
         }
         
-        if(_bike)
+        if(allBikesUnlocked)
         {
            GameServicesManager.instance.ReportAchievement("cars");
         }
