@@ -54,7 +54,7 @@ public class BuyPopUpSetter : MonoBehaviour {
         level.text = cardInfo.level.ToString ();
         amount.text = cardInfo.amount + "/" + cardInfo.GetRequiredAmount();
         // A required amount of 0 at maximum level makes this float division yield infinity or NaN.
-        bar.fillAmount = (float) cardInfo.amount / (float) cardInfo.GetRequiredAmount();
+        bar.fillAmount = (float) cardInfo.amount / cardInfo.GetRequiredAmount();
         foreach (Image icon in icons) {
             icon.sprite = cardInfo.icon;
         }

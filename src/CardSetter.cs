@@ -53,7 +53,7 @@ public class CardSetter : MonoBehaviour {
         if (card == null) return;
         icon.sprite = card.icon;
         cardName.text = card.cardName;
-        bar.fillAmount = (float) card.amount / (float) card.GetRequiredAmount();
+        bar.fillAmount = (float) card.amount / card.GetRequiredAmount();
         amount.text = card.amount + "/" + card.GetRequiredAmount();
         // The progress bar hides once the card can upgrade, unless this is a pack-opening view,
         // which has amountOfCards set.

@@ -31,12 +31,10 @@ public class ClockManager : MonoBehaviour
     public bool notified
     { 
         get { 
-            bool res = PlayerPrefs.GetInt("notified" + clockName, 0) != 0 ? true : false;            
-            return res;
+            return PlayerPrefs.GetInt("notified" + clockName, 0) != 0;
         } 
         set {
-            int notified = value ? 1 : 0;
-            PlayerPrefs.SetInt("notified"+clockName, notified);
+            PlayerPrefs.SetInt("notified"+clockName, value ? 1 : 0);
         } 
     }
 

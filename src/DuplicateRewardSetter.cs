@@ -69,7 +69,7 @@ public class DuplicateRewardSetter : MonoBehaviour
             {
                 amount = rm.pxFactor * RewardManager.currentStars * 2;
             }
-            currentAmount.text = (amount).ToString();
+            currentAmount.text = amount.ToString();
             currentAmount.color = Color.green;
         }
         else if (amountOfVideos >= 2)
